@@ -174,6 +174,7 @@ public class GameSocleController : MonoBehaviour {
 
 	public void ReviveVideoAccepted() {
 		popupRevive.GetComponent<PopupRevive>().ClosePopup(false);
+		Singleton<SDKManager>.Instance.PlayAds(100, 1, didCloseRewardedVideo, 0f);
 
 		HelperGameAnalytics.NewDesignEvent ("game:revive:confirm:video");
 	}

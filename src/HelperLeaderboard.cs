@@ -13,17 +13,22 @@ public class HelperLeaderboard : MonoBehaviour {
 	}
 	
 	public void Login() {
+		Social.localUser.Authenticate(null);
 	}
 
 	public void ShowLeaderboard() {
+		Social.ShowLeaderboardUI();
 	}
 
 	public void ReportScoreToLeaderboard(string leaderboardId, int score) {
+		Social.ReportScore(score, leaderboardId, null);
 	}
 
 	public void ReportProgressToLeaderboard(string achievementID, double progress) {
+		Social.ReportProgress(achievementID, progress, null);
 	}
 
 	public void ShowAchievements() {
+		Social.ShowAchievementsUI();
 	}
 }

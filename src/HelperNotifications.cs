@@ -12,6 +12,8 @@ public class HelperNotifications : MonoBehaviour {
 
 	private void Initialize()
 	{
+		if (_notificationsEnabled)
+			SetUpNotifications();
 	}
 
 	// Mobile Notifications

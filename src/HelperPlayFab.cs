@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using PlayFab;
 using PlayFab.ClientModels;
-using HutongGames.PlayMaker;
 
 public class HelperPlayFab : MonoBehaviour {
 
@@ -42,6 +41,11 @@ public class HelperPlayFab : MonoBehaviour {
 			CreateAccount = true,
 			CustomId = SystemInfo.deviceUniqueIdentifier
 		};
+		PlayFabClientAPI.LoginWithCustomID(request, result => { _clientPlayFabID = result.PlayFabId; _isLogin = true; }, OnPlayFabError);
+	}
+
+	private void OnPlayFabError(PlayFabError error) {
+		DebugHelper.LogError(error.GenerateErrorReport());
 	}
 
 	public void StartPlayFabPurchaseAction(string itemId, string storeName = "TanooStore") 
@@ -97,6 +101,7 @@ public class HelperPlayFab : MonoBehaviour {
 			ReceiptJson = receipt, 
 			Signature = signature
 		};
+		PlayFabClientAPI.ValidateGooglePlayPurchase(request, result => StartPlayFabPurchaseAction(itemId, storeName), OnPlayFabError);
 	}
 
 	public void StartPlayFabPurchase(string itemId, string storeName = "TanooStore") 
@@ -109,11 +114,13 @@ public class HelperPlayFab : MonoBehaviour {
 
 		var items = new List<ItemPurchaseRequest> {itemPurchaseRequest};
 		var request = new StartPurchaseRequest { StoreId = storeName, Items = items, CatalogVersion = "Customizations"};
+		PlayFabClientAPI.StartPurchase(request, result => ConfirmPlayFabPurchase(result.OrderId), OnPlayFabError);
 	}	
 
 	public void ConfirmPlayFabPurchase(string orderId) {
 		ConfirmPurchaseRequest request = new ConfirmPurchaseRequest();
 		request.OrderId = orderId;
+		PlayFabClientAPI.ConfirmPurchase(request, result => result.Items.ForEach(item => StartPlayFabPurchaseAction(item.ItemId)), OnPlayFabError);
 	}
 
 	private void UnlockSkin(string skinPlayfabId) {
@@ -148,6 +155,7 @@ public class HelperPlayFab : MonoBehaviour {
 				{"ppKeyCoins", Singleton<GameMain>.Instance.config.playerPrefsKeyCoins.ToString()}
 			}
 		};
+		PlayFabClientAPI.UpdateUserData(request, null, OnPlayFabError);
 	}
 
 	private void GetUserData()
@@ -157,6 +165,7 @@ public class HelperPlayFab : MonoBehaviour {
 			PlayFabId =_clientPlayFabID,
 			Keys = null
 		};
+		PlayFabClientAPI.GetUserData(request, null, OnPlayFabError);
 	}
 
 	void CheckPlayfabVirtualCurrency(string code, bool isNewAccount = false) {
@@ -167,6 +176,7 @@ public class HelperPlayFab : MonoBehaviour {
 			GetInventory = false,
 			GetUserData = false
 		};
+		PlayFabClientAPI.GetUserCombinedInfo(requestCurrencyTotal, null, OnPlayFabError);
 	}
 
 
@@ -177,18 +187,28 @@ public class HelperPlayFab : MonoBehaviour {
 			CatalogVersion  = "Customizations",
 			StoreId  = "TanooStore"
 		};
+		PlayFabClientAPI.GetStoreItems(getStoreFromPlayfabRequest, result => StoreItemsManager.instance.items = result.Store, OnPlayFabError);
 	}
 
 	public void GetCatalogCustomization() {
 		var getCatalogCustoFromPlayfabRequest = new GetCatalogItemsRequest {
 			CatalogVersion  = "Customizations"
 		};
+		PlayFabClientAPI.GetCatalogItems(getCatalogCustoFromPlayfabRequest, result => result.Catalog.ForEach(item => playfabItems[item.ItemId] = item), OnPlayFabError);
 	}
 
 	public void GetCatalogConfig() {
 		var getCatalogFromPlayfabRequest = new GetCatalogItemsRequest {
 			CatalogVersion  = "Config"
 		};
+		PlayFabClientAPI.GetCatalogItems(getCatalogFromPlayfabRequest, result => {
+			CatalogItem item = result.Catalog.Find(i => i.ItemId == Constants.configId);
+			GameController.config = new Dictionary<string, string>();
+			foreach (var _node in SimpleJSON.JSON.Parse(item.CustomData).AsObject) {
+				GameController.config.Add(_node.Key, _node.Value.Value);
+			}
+			GameLoader.instance.isConfigPlayFabLoaded = true;
+		}, OnPlayFabError);
 	}
 
 	public void RestorePack(string productId) {
@@ -229,6 +249,7 @@ public class HelperPlayFab : MonoBehaviour {
 				VirtualCurrency = virtualCurrency,
 				Amount = amount
 			};
+			PlayFabClientAPI.AddUserVirtualCurrency(request, null, OnPlayFabError);
 		}
 	}
 
@@ -241,6 +262,7 @@ public class HelperPlayFab : MonoBehaviour {
 				VirtualCurrency = virtualCurrency,
 				Amount = amount
 			};
+			PlayFabClientAPI.SubtractUserVirtualCurrency(request, null, OnPlayFabError);
 		}
 	}
 
@@ -255,6 +277,7 @@ public class HelperPlayFab : MonoBehaviour {
 				Price = cost, 
 				CatalogVersion = "Customizations"
 			};
+			PlayFabClientAPI.PurchaseItem(request, null, OnPlayFabError);
 		}
 	}
 

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using HybridCLR;
-using Evnenia.Common;
 using SimpleJSON;
 using UnityEngine;
 

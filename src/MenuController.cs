@@ -1,5 +1,4 @@
 using Ads;
-using Ads.Base;
 using Packages;
 using Shop;
 using System;

@@ -85,6 +85,7 @@ public class PopupNoCoin : MonoBehaviour
 
     public void VideoClicked()
     {
+        Singleton<SDKManager>.Instance.PlayAds(100, 1, didCloseRewardedVideo, 0f);
     }
     private void didCloseRewardedVideo()
     {

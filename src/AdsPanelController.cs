@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AdsPanelController : MonoBehaviour
+{
+	public void OpenAdsPanel()
+	{
+		gameObject.SetActive(true);
+	}
+}
