@@ -29,6 +29,7 @@ public class EndGameController : MonoBehaviour
 		if (lastScore > HelperPlayerPrefs.GetInt("ppKeyBestScore" + mode))
 		{
 			HelperPlayerPrefs.SetInt("ppKeyBestScore" + mode, lastScore);
+			HelperSharing.AttachScreenShot(true);
 			HelperSharing.AskToShareHighScore();
 		}
 		EventManager.UpdateCoin(lastCoins, true, UpdateCoinType.endGame);

@@ -33,6 +33,11 @@ public class GameController : GameSocleController
 		base.StartGame();
 	}
 
+	public override void Show()
+	{
+		_isStarted = true;
+	}
+
 	public override void Hide()
 	{
 		_isStarted = false;
