@@ -15,7 +15,7 @@ public class HelperPlayFab : MonoBehaviour {
 
 	public bool IsLogin {
 		get {
-			return true;
+			return _isLogin;
 		}
 	}
 

@@ -37,7 +37,7 @@ public class HelperSharing
 			return;
 		}
 
-		if(HelperPlayerPrefs.GetInt("ppKeyShareBestScore") >= Constants.minHighScore)
+		if(HelperPlayerPrefs.GetInt("ppKeyShareBestScore") == Constants.minHighScore)
 		{
 			Localize();
 			NPBinding.UI.ShowAlertDialogWithMultipleButtons(SBTitle,SBMessage , new string[]{SBShareBestOk,SBNotNow, SBNever}, (string _buttonPressed) => ShareBestScore(_buttonPressed));
@@ -54,7 +54,7 @@ public class HelperSharing
 		}
 		else if (_buttonPressed.Equals(SBNever)) 
 		{
-			HelperPlayerPrefs.SetInt("ppKeyShareBestScore",Constants.minHighScore);
+			HelperPlayerPrefs.SetInt("ppKeyShareBestScore",Constants.minHighScore + 1);
 			HelperGameAnalytics.NewDesignEvent("end:shareBestScore:never");
 		}
 		else
