@@ -1,5 +1,4 @@
 using System;
-using GameAnalyticsSDK;
 
 public static class EventManager
 {
@@ -44,7 +43,6 @@ public static class EventManager
 	public static void UpdateCoin(int amount, bool updatePlayFab, UpdateCoinType type)
 	{
 		Singleton<GameMain>.Instance.config.playerPrefsKeyCoins += amount;
-		HelperGameAnalytics.NewResourceEvent(amount >= 0 ? GAResourceFlowType.Source : GAResourceFlowType.Sink, "CO", Math.Abs(amount), type.ToString(), type.ToString());
 
 		if (updatePlayFab && HelperPlayFab.instance != null)
 		{

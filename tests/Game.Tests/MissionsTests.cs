@@ -64,7 +64,6 @@ namespace Game.Tests
 		[Fact]
 		public void SkipTakes200CoinsOrPromptsWhenTooFew()
 		{
-			GameAnalytics.events.Clear();
 			Config.playerPrefsKeyCoins = 250;
 			Run("click canvas_ui_menu MissionsClicked", "wait 1");
 
@@ -72,7 +71,6 @@ namespace Game.Tests
 
 			Assert.Equal(50, Config.playerPrefsKeyCoins);
 			Assert.StartsWith("1:0#2:0#3:3#", Config.playerPrefsKeyMissionsValues);
-			Assert.Contains("resource Sink CO 200 buyItem buyItem", GameAnalytics.events);
 			Assert.True(Mission(2).check.activeSelf);
 			Assert.Contains("missions/missionsCompleted: COMPLETED 1/9", screen);
 			Assert.DoesNotContain("popup_prompt", screen);
