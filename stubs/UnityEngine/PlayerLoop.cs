@@ -81,9 +81,12 @@ namespace UnityEngine
 			}
 			_coroutines.RemoveAll(c => c.done);
 			GUI.labels.Clear();
-			foreach (MonoBehaviour b in LiveBehaviours())
+			foreach (MonoBehaviour b in live)
 			{
-				Send(b, "OnGUI");
+				if (b._live)
+				{
+					Send(b, "OnGUI");
+				}
 			}
 		}
 
