@@ -97,6 +97,7 @@ public class MenuController : MonoBehaviour
     void OnDestroy()
     {
         MenuController.instance = null;
+        EventManager.OnMenuNotif -= UpdateMenuNotif;
     }
 
     void Start()

@@ -239,7 +239,11 @@ namespace UnityEngine
 
 		public void SetActive(bool value)
 		{
-			if (_destroyed || value == _activeSelf)
+			if (_destroyed)
+			{
+				throw new InvalidOperationException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+			}
+			if (value == _activeSelf)
 			{
 				return;
 			}

@@ -156,6 +156,10 @@ namespace Game.Tests
 			Assert.Contains("btMissions/notifMissions: !", screen);
 			screen = Run("call EventManager.MenuNotif ppKeyMenuMissionsNotif false", "show");
 			Assert.DoesNotContain("notifMissions", screen);
+
+			Scene.Build(SystemLanguage.English, false); // a reload destroys this menu: the next one alone takes the notifications
+			Commands.Frame();
+			Assert.Contains("btShop/notifShop: !", Run("call EventManager.MenuNotif ppKeyMenuShopNotif true", "show"));
 		}
 
 		[Fact]
