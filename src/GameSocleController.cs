@@ -137,8 +137,6 @@ public class GameSocleController : MonoBehaviour {
 
 			StartCoroutine(GameOver(_score, _coins, 0.5f));
 		}
-
-		_gameDuration = 0;
 	}
 
 	protected virtual IEnumerator GameOver(int score, int coins, float delayTime) {
@@ -153,6 +151,7 @@ public class GameSocleController : MonoBehaviour {
 		HelperGameAnalytics.NewDesignEvent (("game:endGame:" + gameModeName + ":score"), score);
 		HelperGameAnalytics.NewDesignEvent (("game:endGame:" + gameModeName + ":gameCoins"), coins);
 		HelperGameAnalytics.NewDesignEvent (("game:endGame:" + gameModeName + ":gameDuration"), Mathf.RoundToInt(_gameDuration));
+		_gameDuration = 0;
 
 		Singleton<SDKManager>.Instance.PlayAds(50, 2, null, 0.2f);
 	}

@@ -70,16 +70,18 @@ namespace Game.Tests
 		[Fact]
 		public void EndGameOffersAReviveThatCoinsResume()
 		{
+			GameAnalytics.events.Clear();
 			Config.playerPrefsKeyCoins = 150;
-			string popup = Run("click home TapToPlayClicked", "call EventManager.AddScore 3", "click canvas_game_2 EndGame false", "show");
+			string popup = Run("click home TapToPlayClicked", "wait 2", "call EventManager.AddScore 3", "click canvas_game_2 EndGame false", "show");
 			Assert.Contains(Revive + "/propCount: 0", popup);
 			Assert.Contains(Revive + "/noButton: NO THANKS", popup);
 
-			Run("click canvas_game_2 ReviveCoinsAccepted", "call EventManager.AddScore 4");
+			Run("click canvas_game_2 ReviveCoinsAccepted", "call EventManager.AddScore 4", "wait 1");
 
 			Assert.True(!Shown(Revive) && !GameController.Instance.IsPaused);
 			Assert.Equal(50, Config.playerPrefsKeyCoins);
 			Assert.Contains("canvas_ui_menu/end/score: 7", Run(Die));
+			Assert.Contains("design game:endGame:classic:gameDuration 3", GameAnalytics.events); // the time played before and after the revive
 		}
 
 		[Fact]
