@@ -299,7 +299,7 @@ public class MissionController : MonoBehaviour
 
     private IEnumerator EndAnimOpen(float delay)
     {
-        yield return new WaitForSeconds(delay);
+        yield return StartCoroutine(Utils.WaitForRealTime(delay));
 
         if (_isMissionWinInTheGame)
         {
@@ -311,7 +311,7 @@ public class MissionController : MonoBehaviour
 
     public IEnumerator EndOpen(float delay)
     {
-        yield return new WaitForSeconds(delay);
+        yield return StartCoroutine(Utils.WaitForRealTime(delay));
 
         if ( IsMissionCompleted() && !_isMissionWinInTheGame )
         {

@@ -13,17 +13,14 @@ public class MissionNotifController : MonoBehaviour
 
     void Awake()
     {
-        CheckNextNotif();
-    }
-
-    void Start()
-    {
         _animator = GetComponent<Animator>();
         _bufferNotif = new List<string>();
+        CheckNextNotif();
     }
 
     void OnEnable()
     {
+        _isRunningAnim = false;
         CheckNextNotif();
     }
 

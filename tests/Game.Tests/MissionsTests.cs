@@ -59,6 +59,24 @@ namespace Game.Tests
 			Assert.Equal("Play 3 games", label.text);
 			Run("wait 2.1");
 			Assert.Equal("Play 3 games", label.text);
+
+			// the hud hidden during its animation shows the next notification once back
+			Run("click hud_mission_completed NotifMission Hidden", "click hud_mission_completed SetActive false", "wait 2.1", "click hud_mission_completed SetActive true", "click hud_mission_completed NotifMission Back");
+			Assert.Equal("Back", label.text);
+
+			// a mission won in the game gets its check when the panel opens while the game's time is stopped
+			Run("click missions AddValueForMission 2 15");
+			Time.timeScale = 0;
+			Mission(1).GetComponent<Animator>().triggers.Clear();
+			Run("click missions AnimOpenCompleted true", "wait 1");
+			Assert.Contains("MissionCheck", Mission(1).GetComponent<Animator>().triggers);
+			Run("click popup_missions SetActive true", "wait 0.1");
+			Assert.Contains("MissionEnd2", Mission(1).GetComponent<Animator>().triggers);
+
+			// a notification sent in the frame the scene loads, before the hud's Start
+			Scene.Build(SystemLanguage.English, false);
+			Run("click hud_mission_completed NotifMission First");
+			Assert.Equal("First", Commands.Find("hud_mission_completed").GetComponent<MissionNotifController>().label.text);
 		}
 
 		[Fact]
