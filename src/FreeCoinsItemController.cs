@@ -201,6 +201,7 @@ public class FreeCoinsItemController : MonoBehaviour {
 	}
 
 	private IEnumerator OpenFacebookPage() {
+		_leftApp = false;
 		Application.OpenURL("fb://page/000000000000000");
 
 		yield return new WaitForSeconds(1f);

@@ -59,7 +59,7 @@ public class HelperTune : MonoBehaviour {
 		
 		// Create a TuneItem
 		TuneItem tuneItem1 = new TuneItem(productID);
-		tuneItem1.unitPrice = (double)price * 0.01f;
+		tuneItem1.unitPrice = (double)price / 100;
 		tuneItem1.quantity = 1;
 		
 		// Calculate revenue from Unit Price and Quantity if both properties have values
@@ -72,7 +72,7 @@ public class HelperTune : MonoBehaviour {
 		eventWithItems.eventItems = eventItems;
 		eventWithItems.receipt = receipt; // iOS only
 		eventWithItems.receiptSignature = signature; // Android only
-		eventWithItems.revenue = (double)price * 0.01f;
+		eventWithItems.revenue = (double)price / 100;
 		eventWithItems.currencyCode = currencyCodeISO;
 		
 		// Send the TuneEvent into the MAT/AR pipeline

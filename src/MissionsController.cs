@@ -624,7 +624,7 @@ public class MissionsController : MonoBehaviour
 
             if (AreAllCurrentMissionsCompleted())
             {
-                float createDelay = GetMissionsWinInTheGame().Length > 0 ? 2f : 0.75f;
+                float createDelay = System.Array.IndexOf(GetMissionsWinInTheGame(), true) >= 0 ? 2f : 0.75f;
                 StartCoroutine(DisplayMissionsCompleteBadge(anim ? (i * 0.1f) + createDelay : 0.01f));
             }
         }
