@@ -190,9 +190,9 @@ public class GameSocleController : MonoBehaviour {
 	}
 
 	public void RevivePropAccepted() {
-		if (Singleton<GameMain>.Instance.config.propList.Find(p => p.propID == 20003) != null &&
-			Singleton<GameMain>.Instance.config.propList.Find(p => p.propID == 20003).propCount >= 1) {
-			Singleton<GameMain>.Instance.config.propList.Find(p => p.propID == 20003).propCount--;
+		if (Singleton<GameMain>.Instance.config.propList.Find(p => p.propID == (int)PreBattlePropType.ResurrectOnce) != null &&
+			Singleton<GameMain>.Instance.config.propList.Find(p => p.propID == (int)PreBattlePropType.ResurrectOnce).propCount >= 1) {
+			Singleton<GameMain>.Instance.config.propList.Find(p => p.propID == (int)PreBattlePropType.ResurrectOnce).propCount--;
 
 			popupRevive.GetComponent<PopupRevive>().ClosePopup(false);
 
