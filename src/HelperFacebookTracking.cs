@@ -15,6 +15,6 @@ public class HelperFacebookTracking : Singleton<HelperFacebookTracking> {
 	public void LogSpentCredits(int numGold, string storeItem) {
 		var parameters = new Dictionary<string, object>();
 		parameters["tanoojump_purchased_item"] = storeItem;
-		FB.LogAppEvent(AppEventName.SpentCredits, (float)numGold, parameters);
+		FB.LogAppEvent(AppEventName.SpentCredits, numGold, parameters);
 	}
 }

@@ -21,7 +21,7 @@ public class HomeGameModeController : MonoBehaviour
 		_components = new GameObject[Constants.gameModes.Length];
 		foreach(GameModeData mode in Constants.gameModes)
 		{
-			GameObject block = Instantiate(prefab) as GameObject;
+			GameObject block = Instantiate(prefab);
 			block.transform.SetParent(this.transform);
 
 			GameModeController comp = block.GetComponent<GameModeController>();

@@ -127,7 +127,7 @@ public class MissionController : MonoBehaviour
     private void UpdateValueText()
     {
         _counter.text = _currentValue + "/" + _mission.missionValue;
-        float fillValue = (float)_currentValue / (float)_mission.missionValue;
+        float fillValue = (float)_currentValue / _mission.missionValue;
         _jauge.fillAmount = fillValue;
         costTitle.text = Localization.GetText("ui.missionSkip").ToUpper();
         costValue.text = (200).ToString();

@@ -173,7 +173,7 @@ public class MissionsController : MonoBehaviour
         {
             if (datasMission.groupID == _currentGroupID)
             {
-                GameObject missionGO = (GameObject)Instantiate(prefab);
+                GameObject missionGO = Instantiate(prefab);
                 missionGO.transform.SetParent(missionsContainer.transform);
                 MissionController mh = missionGO.GetComponent<MissionController>();
                 mh.IsUnlockable = areMissionsUnlockable;
@@ -420,7 +420,7 @@ public class MissionsController : MonoBehaviour
         }
         else
         {
-            HelperGameAnalytics.NewDesignEvent("missions:level:level" + newMissionsLevel, (float)newMissionsLevel);
+            HelperGameAnalytics.NewDesignEvent("missions:level:level" + newMissionsLevel, newMissionsLevel);
         }
         GameMain.Instance.config.playerPrefsKeyMissionsLevel = newMissionsLevel;
 
