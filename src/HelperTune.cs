@@ -58,14 +58,14 @@ public class HelperTune : MonoBehaviour {
 		TuneItem[] eventItems = new TuneItem[1];
 		
 		// Create a TuneItem
-		TuneItem tuneItem1 = new TuneItem(productID);
-		tuneItem1.unitPrice = (double)price / 100;
-		tuneItem1.quantity = 1;
+		TuneItem tuneItem = new TuneItem(productID);
+		tuneItem.unitPrice = (double)price / 100;
+		tuneItem.quantity = 1;
 		
 		// Calculate revenue from Unit Price and Quantity if both properties have values
-		tuneItem1.revenue = tuneItem1.unitPrice * tuneItem1.quantity;
+		tuneItem.revenue = tuneItem.unitPrice * tuneItem.quantity;
 		
-		eventItems[0] = tuneItem1;
+		eventItems[0] = tuneItem;
 
 		// Create a TuneEvent and add eventItems to it
 		TuneEvent eventWithItems = new TuneEvent("PURCHASE");

@@ -187,7 +187,7 @@ public class MissionController : MonoBehaviour
         if (_currentValue < _mission.missionValue)
         {
             _currentValue += value;
-            UpdateMissionStep2();
+            ApplyValueMission();
         }
     }
 
@@ -196,11 +196,11 @@ public class MissionController : MonoBehaviour
         if (_currentValue < _mission.missionValue)
         {
             _currentValue = value;
-            UpdateMissionStep2();
+            ApplyValueMission();
         }
     }
 
-    private void UpdateMissionStep2()
+    private void ApplyValueMission()
     {
         if (_currentValue > _mission.missionValue)
             _currentValue = _mission.missionValue;
