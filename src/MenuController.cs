@@ -127,10 +127,8 @@ public class MenuController : MonoBehaviour
         }
         CheckMenuNotif();
 
-        int i = Singleton<GameMain>.Instance.config.playerPrefsKeyMusic;
-        Singleton<SoundManager>.Instance.SetMusicMute(i == 1 ? true : false);
-        int j = Singleton<GameMain>.Instance.config.playerPrefsKeySound;
-        Singleton<SoundManager>.Instance.SetSoundMute(j == 1 ? true : false);
+        Singleton<SoundManager>.Instance.SetMusicMute(Singleton<GameMain>.Instance.config.playerPrefsKeyMusic == 1);
+        Singleton<SoundManager>.Instance.SetSoundMute(Singleton<GameMain>.Instance.config.playerPrefsKeySound == 1);
 
         Singleton<SoundManager>.Instance.PlayMusic(musicMenu);
     }

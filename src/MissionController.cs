@@ -210,8 +210,7 @@ public class MissionController : MonoBehaviour
         if (IsMissionCompleted())
         {
             _isMissionWinInTheGame = true;
-            MissionNotifController mnc = GameObject.Find("hud_mission_completed").GetComponent<MissionNotifController>();
-            mnc.NotifMission(_description.text);
+            GameObject.Find("hud_mission_completed").GetComponent<MissionNotifController>().NotifMission(_description.text);
         }
     }
 

@@ -644,8 +644,7 @@ public class MissionsController : MonoBehaviour
     private void AnimMissionsEarningCoins(bool anim)
     {
         animMissionsEarning.SetActive(true);
-        Animator anim_animator = animMissionsEarning.GetComponent<Animator>();
-        anim_animator.SetTrigger("WinCoin");
+        animMissionsEarning.GetComponent<Animator>().SetTrigger("WinCoin");
 
         SoundManager.Instance.PlaySound(soundMissionCompleted);
 		
